@@ -1,0 +1,272 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Enemy that spawns on a free spawn point, turns toward and walks at the player, attacks while the
+/// player is inside its trigger, and can be paused.
+/// </summary>
+public class Enemigo02 : MonoBehaviour
+{
+    public AudioSource bornAudio;
+    public AudioSource deathAudio;
+    public AudioSource hit1Audio;
+    public AudioSource hit2Audio;
+
+    [Space(20)]
+    public ParticleSystem PSDeath;
+    public ParticleSystem PSBorn;
+
+    public int vida;
+    public int dano;
+    public GameObject barraVida;
+    private GameObject player;
+    public int moveSpeed;
+    private int rotationSpeed = 10;
+    Vector3 targetDir;
+    float angleToPlayer;
+    bool isPlayerInView;
+    Animator animator;
+    bool atacking;
+    bool takeAttention;
+
+    MManager mmanager;
+    GameplayManager gpmanager;
+    UIManager uimanager;
+    FXManager fxmanager;
+
+    GameObject suelo;
+    GameObject[] spawnPoints;
+
+
+    int vidaInicial;
+
+
+    bool isFreezed;
+    private int spawnPoint;
+
+    private bool dead;
+    private bool started = true;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        uimanager = GameObject.Find("UIManager").GetComponent<UIManager>();
+        player = GameObject.FindGameObjectWithTag("Player");
+        animator = GetComponent<Animator>();
+        mmanager = GameObject.FindGameObjectWithTag("MManager").GetComponent<MManager>();
+        gpmanager = GameObject.Find("GameplayManager").GetComponent<GameplayManager>();
+        fxmanager = GameObject.Find("FXManager").GetComponent<FXManager>();
+        vida += mmanager.getIncrementoVida();
+        dano += mmanager.getIncrementoDano();
+        // Taken after the difficulty increments so the health bar scales against the boosted
+        // health.
+        vidaInicial = vida;
+
+
+        suelo = GameObject.FindGameObjectWithTag("Suelo");
+        spawnPoints = GameObject.FindGameObjectsWithTag("SpawnPoint");
+        int n = Random.Range(0, spawnPoints.Length);
+
+        // Retries until a free index turns up; if every spawn point is taken this loop never ends
+        // and the frame hangs.
+        while (!gpmanager.espacioDisponible(n))
+        {
+            n = Random.Range(0, spawnPoints.Length);
+        }
+        spawnPoint = n;
+        transform.position = spawnPoints[n].transform.position;
+        transform.rotation = Quaternion.Euler(0, Random.Range(0, 360), 0);
+
+
+
+        // Marks the point occupied; die() frees it again through enemigoMuerto.
+        gpmanager.enemigoCreado(transform, spawnPoint);
+
+        PSBorn.Play();
+        fxmanager.playThisClip(bornAudio);
+
+
+    }
+
+
+    public void finish()
+    {
+        started = false;
+        animator.SetBool("Finish", true);
+        animator.SetBool("Walk", false);
+        isPlayerInView = false;
+    }
+
+
+    void tA()
+    {
+        takeAttention = true;
+    }
+    public void takeDamage(int d, string tipoArma)
+    {
+        // Stops extra hits from restarting the death sequence or scoring the kill twice.
+        if (dead) return;
+
+        vida -= d;
+
+        if (vida <= 0)
+        {
+            dead = true;
+            barraVida.GetComponent<SpriteRenderer>().size = new Vector2(0, 0.1f);
+            StartCoroutine(die());
+            finish();
+            StartCoroutine(mmanager.muerteMonstruo(transform, "Enemigo02"));
+
+        } else
+        {
+            if (tipoArma.Equals("lejana"))
+            {
+                fxmanager.playThisClip(hit1Audio);
+            }
+            else
+            {
+                fxmanager.playThisClip(hit2Audio);
+            }
+            animator.SetTrigger("Take Damage");
+            // Shrinks the bar by d/vidaInicial of its width, so it is sized 1 wide at full health;
+            // with vidaInicial 20, a hit of 5 removes 0.25.
+            barraVida.GetComponent<SpriteRenderer>().size = new Vector2(barraVida.GetComponent<SpriteRenderer>().size.x - (1.0f / vidaInicial * d), 0.1f);
+            // Restores attention shortly after the hit, so an enemy hit from behind keeps turning
+            // toward the player.
+            Invoke("tA", 0.7f);
+        }
+    }
+
+    public void giveDamage()
+    {
+        player.GetComponent<Player>().takeDamage(dano);
+    }
+
+
+    void walk(bool x)
+    {
+        animator.SetBool("Walk", x);
+    }
+    void dieTotally()
+    {
+        Destroy(gameObject);
+    }
+    IEnumerator die()
+    {
+        fxmanager.playThisClip(deathAudio);
+        animator.SetTrigger("Die");
+        gpmanager.enemigoMuerto(spawnPoint);
+        uimanager.monstruoMuerto(1);
+        yield return new WaitForSeconds(3);
+        // Unparents the effect before the enemy is destroyed so it survives and can play;
+        // destroyMe then handles its removal.
+        PSDeath.gameObject.transform.parent = null;
+        PSDeath.gameObject.GetComponent<destroyMe>().enabled = true;
+        Destroy(gameObject);
+        PSDeath.Play();
+    }
+
+    private void OnTriggerStay(Collider other)
+    {
+        if (atacking && started)
+        {
+            animator.SetTrigger("Bite Attack");
+
+        }
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.tag == "Player" && !atacking)
+        {
+            atacking = true;
+            walk(false);
+
+        }
+    }
+    private void OnTriggerExit(Collider other)
+    {
+        if (other.gameObject.tag == "Player" && atacking)
+        {
+            atacking = false;
+
+
+        }
+    }
+
+    public void pauseEnemy()
+    {
+        isFreezed = true;
+        animator.SetBool("Freezed", true);
+    }
+    public void resumeEnemy()
+    {
+        isFreezed = false;
+        animator.SetBool("Freezed", false);
+
+    }
+
+    /// <summary>
+    /// Rotations below keep only the yaw so the enemy stays upright on the floor.
+    /// </summary>
+    void Update()
+    {
+        if (!started || isFreezed) return;
+
+
+            targetDir = player.transform.position - transform.position;
+            angleToPlayer = Vector3.Angle(targetDir, transform.forward);
+
+        // Animations
+
+        if (angleToPlayer >= -60 && angleToPlayer <= 60 && !isPlayerInView)
+        {
+            walk(true);
+
+            isPlayerInView = true;
+            takeAttention = true;
+
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(player.transform.position - transform.position), rotationSpeed * Time.deltaTime);
+            transform.rotation = Quaternion.Euler(0, transform.localEulerAngles.y, 0);
+
+        }
+        else
+        {
+            if (angleToPlayer >= -60 && angleToPlayer <= 60)
+            {
+
+                transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(player.transform.position - transform.position), rotationSpeed * Time.deltaTime);
+                transform.rotation = Quaternion.Euler(0, transform.localEulerAngles.y, 0);
+            }
+            else
+            {
+                if (takeAttention)
+                {
+                    transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(player.transform.position - transform.position), rotationSpeed * Time.deltaTime);
+                    transform.rotation = Quaternion.Euler(0, transform.localEulerAngles.y, 0);
+
+
+                }
+                else
+                {
+                    // Only drops the chase when the player is outside the cone and no hit has
+                    // drawn its attention.
+                    isPlayerInView = false;
+                }
+
+
+            }
+
+
+        }
+
+        // Stops advancing while inside the attack trigger.
+        if (!atacking && isPlayerInView)
+        {
+            transform.position += transform.forward * moveSpeed * Time.deltaTime;
+
+        }
+
+    }
+}
