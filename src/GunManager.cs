@@ -248,6 +248,7 @@ public class GunManager : MonoBehaviour
     {
         if (armaActual.municion <= 0 && armaActual.getCartucho() != -1)
         {
+            mira = uimanager.miraActual.gameObject;
             mira.GetComponent<Animator>().SetTrigger("noAmmo");
             return;
         }

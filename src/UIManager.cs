@@ -84,6 +84,7 @@ public class UIManager : MonoBehaviour {
         hitAnimator = GameObject.Find("ARCore Device/First Person Camera").gameObject.GetComponent<Animator>();
         gpmanager = GameObject.Find("GameplayManager").GetComponent<GameplayManager>();
         gunmanager = GameObject.FindGameObjectWithTag("GunManager").GetComponent<GunManager>();
+        animador = GameObject.Find("Canvas").GetComponent<Animator>();
         // "Arma1" is treated as 1-based here, because Miras is indexed with value minus one. A
         // stored 0 or a missing key gives index -1 and throws.
         miraActual = Miras[PlayerPrefs.GetInt("Arma1")-1];
