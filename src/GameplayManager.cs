@@ -54,6 +54,7 @@ public class GameplayManager : MonoBehaviour
         GameObject.Find("ARCore Device/First Person Camera").GetComponent<Animator>().SetTrigger("Fade");
         GameObject.Find("Suelo/PS").GetComponent<ParticleSystem>().Play();
         finalizado = true;
+        PlayerPrefs.SetInt("Xp", PlayerPrefs.GetInt("Xp") + xp);
         fxmanager.stopThisClip(actualTheme);
     }
 
