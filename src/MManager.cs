@@ -9,6 +9,7 @@ using UnityEngine;
 public class MManager : MonoBehaviour
 {
     public GameObject[] monsters = new GameObject[5];
+    public GameObject[] items;
 
     private int incrementoVida;
     private int incrementoDano;
@@ -63,6 +64,8 @@ public class MManager : MonoBehaviour
         cantidadMonstruos--;
         monstruosMuertos++;
         gpmanager.incrementarXP();
+        // The dead monster leaves a chest, heart or spell where it died.
+        Instantiate(items[Random.Range(0, items.Length)]).transform.position = t.position;
         yield return 0;
     }
 
