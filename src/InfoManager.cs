@@ -66,8 +66,7 @@ public class InfoManager : MonoBehaviour
         nodo["Armas"][num]["nombre"] = nombre;
         nodo["Armas"][num]["dano"] = dano;
         nodo["Armas"][num]["cargador"] = cargador;
-        // The "costo" field takes costoMejora, not the costo parameter.
-        nodo["Armas"][num]["costo"] = costoMejora;
+        nodo["Armas"][num]["costo"] = costo;
         nodo["Armas"][num]["comprado"] = comprada;
         nodo["Armas"][num]["nivelDano"] = 0;
         nodo["Armas"][num]["nivelCargador"] = 0;

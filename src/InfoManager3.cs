@@ -975,7 +975,7 @@ public class InfoManager3: MonoBehaviour {
                         return;
                     }
 
-                    if (datosActuales[nPosicion + 1]["nivelCargador"] > dinero) {
+                    if (datosActuales[nPosicion + 1]["nivelCargador"] >= 10) {
                         return;
                     }
 
@@ -1063,7 +1063,7 @@ public class InfoManager3: MonoBehaviour {
         GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/P").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("costoVida").ToString();
         GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/U").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("Vidas").ToString() + " u";
 
-        if (PlayerPrefs.GetInt("PuntosNivel") + 75 >= 1000 * (PlayerPrefs.GetInt("Nivel") + 1)) {
+        if (PlayerPrefs.GetInt("PuntosNivel") + 50 >= 1000 * (PlayerPrefs.GetInt("Nivel") + 1)) {
             PlayerPrefs.SetInt("PuntosNivel", 0);
             PlayerPrefs.SetInt("Nivel", PlayerPrefs.GetInt("Nivel") + 1);
         } else {
