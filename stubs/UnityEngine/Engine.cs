@@ -19,7 +19,7 @@ namespace UnityEngine
             public string method;
             public double wakeTime;
             public long wakeFrame;
-            public bool endOfFrame;
+            public bool endOfFrame, stopped;
         }
 
         public const float deltaTime = 0.02f;
@@ -28,6 +28,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Routine> routines = new List<Routine>();
         internal static readonly List<GameObject> toDestroy = new List<GameObject>();
+        internal static Routine running;
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static string sceneToLoad;
         internal static KeyCode keyDown;
@@ -164,10 +165,13 @@ namespace UnityEngine
         internal static void Step(Routine r)
         {
             routines.Remove(r);
+            Routine outer = running;
+            running = r;
             bool more;
             try { more = r.body.MoveNext(); }
             catch (Exception e) { Fail(e); return; }
-            if (!more) return;
+            finally { running = outer; }
+            if (!more || r.stopped) return;
             r.endOfFrame = r.body.Current is WaitForEndOfFrame;
             r.wakeFrame = frame + 1;
             r.wakeTime = r.body.Current is WaitForSeconds w ? time + w.seconds : 0;

@@ -142,8 +142,12 @@ namespace UnityEngine
         /// <summary>Runs the routine to its first yield at once; the frame loop resumes it.</summary>
         public void StartCoroutine(IEnumerator routine) => Engine.Step(new Engine.Routine { owner = this, body = routine });
 
-        public void StopCoroutine(IEnumerator routine) =>
+        /// <summary>Also stops the coroutine that calls it, at its next yield.</summary>
+        public void StopCoroutine(IEnumerator routine)
+        {
             Engine.routines.RemoveAll(r => r.owner == this && r.body == routine);
+            if (Engine.running != null && Engine.running.owner == this && Engine.running.body == routine) Engine.running.stopped = true;
+        }
 
         /// <summary>Calls the named method of this behaviour, private ones too, after the delay.</summary>
         public void Invoke(string methodName, float time) =>
