@@ -51,10 +51,13 @@ public abstract class Game : IDisposable
     /// <summary>The main menu's first start: prefs defaults and data.json.</summary>
     protected static void FirstRun() => Scene("MenuPrincipal");
 
-    /// <summary>A round under way, the tutorial already seen; the player at the origin facing +z.</summary>
+    protected const string PlayerCamera = "\"ARCore Device/First Person Camera\"";
+
+    /// <summary>A round under way after a first run (unless the test made one to set prefs or data
+    /// first), the tutorial already seen; the player at the origin facing +z.</summary>
     protected static void Round()
     {
-        FirstRun();
+        if (!PlayerPrefs.HasKey("Vidas")) FirstRun();
         PlayerPrefs.SetInt("FirstTime", 1);
         Scene("Gameplay");
         Do("call UIManager playPressed");
@@ -63,16 +66,23 @@ public abstract class Game : IDisposable
 
     protected static GameObject[] Monsters => GameObject.FindGameObjectsWithTag("Enemy");
 
-    /// <summary>Waits for the next monster and puts it on the floor ahead of the player, facing them.</summary>
+    /// <summary>Waits for the next monster to spawn and puts it on the floor ahead of the player, facing them.</summary>
     protected static GameObject MonsterAhead(float distance)
     {
-        int before = Monsters.Length;
-        while (Monsters.Length == before) Engine.Frame();
+        var seen = Monsters.ToList();
+        while (Monsters.All(seen.Contains)) Engine.Frame();
         Engine.Frame();
-        GameObject m = Monsters.Last();
+        GameObject m = Monsters.First(x => !seen.Contains(x));
         m.transform.position = new Vector3(0, -2.3f, distance);
         m.transform.rotation = Quaternion.Euler(0, 180, 0);
         return m;
+    }
+
+    /// <summary>Leaves a pickup (0 chest, 1 heart, 2 spell) at the player's feet.</summary>
+    protected static void Drop(int kind)
+    {
+        UnityEngine.Object.Instantiate(Get<MManager>("MonsterManager").items[kind]).transform.position = new Vector3(0, -2.3f, 0);
+        Wait(0.1);
     }
 
     protected static void Tap(string button) => Do("down Canvas/PanelInferior/" + button, "up Canvas/PanelInferior/" + button);
