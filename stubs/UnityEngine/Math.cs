@@ -63,8 +63,6 @@ namespace UnityEngine
         public static Quaternion Euler(float x, float y, float z) =>
             AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, Vector3.forward);
 
-        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-
         public Vector3 eulerAngles
         {
             get
