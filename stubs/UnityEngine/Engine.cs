@@ -178,8 +178,6 @@ namespace UnityEngine
             routines.Add(r);
         }
 
-        static bool Alive(MonoBehaviour mb) => !mb.gameObject.destroyed;
-
         /// <summary>One frame: Starts, Updates, due coroutines and Invokes, trigger messages, end of frame.</summary>
         public static void Frame()
         {
@@ -187,18 +185,19 @@ namespace UnityEngine
             time = frame * (double)deltaTime;
             List<MonoBehaviour> Live() => objects.ToList().Where(g => !g.destroyed && g.activeInHierarchy)
                 .SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(mb => mb.enabled).ToList();
-            for (var fresh = Live().Where(mb => !mb.started).ToList(); fresh.Count > 0; fresh = Live().Where(mb => !mb.started).ToList())
+            List<MonoBehaviour> fresh;
+            while ((fresh = Live().Where(mb => !mb.started).ToList()).Count > 0)
                 foreach (var mb in fresh) { mb.started = true; Call(mb, "Start"); }
-            foreach (var mb in Live().Where(mb => mb.started)) if (Alive(mb)) Call(mb, "Update");
+            foreach (var mb in Live().Where(mb => mb.started)) Call(mb, "Update");
             foreach (var r in routines.Where(r => !r.endOfFrame && r.wakeFrame <= frame && r.wakeTime <= time + 1e-6).ToList())
             {
-                if (!routines.Contains(r) || !Alive(r.owner)) continue;
+                if (!routines.Contains(r)) continue;
                 if (r.method == null) Step(r);
                 else { routines.Remove(r); Call(r.owner, r.method); }
             }
             Triggers();
             foreach (var r in routines.Where(r => r.endOfFrame && r.wakeFrame - 1 <= frame).ToList())
-                if (routines.Contains(r) && Alive(r.owner)) Step(r);
+                if (routines.Contains(r)) Step(r);
             keyDown = KeyCode.None;
             foreach (var go in toDestroy.ToList()) foreach (var g in Subtree(go)) Remove(g);
             toDestroy.Clear();
