@@ -55,6 +55,7 @@ public class GameplayManager : MonoBehaviour
         GameObject.Find("Suelo/PS").GetComponent<ParticleSystem>().Play();
         finalizado = true;
         PlayerPrefs.SetInt("Xp", PlayerPrefs.GetInt("Xp") + xp);
+        xp = 0;
         fxmanager.stopThisClip(actualTheme);
     }
 

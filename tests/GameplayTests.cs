@@ -251,6 +251,7 @@ public class GameplayTests : Game
         Assert.Equal(-500f, Get<Image>("Canvas/PanelSuperior/BarraMask").rectTransform.localPosition.x);
         Assert.True(next.GetComponent<Animator>().GetBool("Finish"));
         Assert.True(Get<UIManager>("UIManager").pantallaBloqueada);
+        Do($"call {PlayerCamera} takeDamage 1");
         Wait(1.1);
         Assert.Contains("Die", Triggers("Canvas/DieImage"));
         Wait(6);
