@@ -241,7 +241,7 @@ public class Enemigo01 : MonoBehaviour
         {
 
             atacking = false;
-
+            walk(isPlayerInView);
         }
     }
 

@@ -190,7 +190,7 @@ public class Enemigo02 : MonoBehaviour
         if (other.gameObject.tag == "Player" && atacking)
         {
             atacking = false;
-
+            walk(isPlayerInView);
 
         }
     }

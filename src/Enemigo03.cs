@@ -186,7 +186,7 @@ public class Enemigo03 : MonoBehaviour
         if (other.gameObject.tag == "Player" && atacking)
         {
             atacking = false;
-
+            walk(isPlayerInView);
 
         }
     }

@@ -187,7 +187,7 @@ public class Enemigo04 : MonoBehaviour
         if (other.gameObject.tag == "Player" && atacking)
         {
             atacking = false;
-
+            walk(isPlayerInView);
 
         }
     }

@@ -98,9 +98,9 @@ public class MManager : MonoBehaviour
                     incrementoDano++;
                     incrementoVida++;
                 }
-                // Every tenth spawn shortens the interval by level; level 0 never speeds up. time
-                // can drop to zero or below since only exactly 1 is excluded.
-                if(nivelGameplay % 10 == 0 && time != 1)
+                // Every tenth spawn shortens the interval by level; level 0 never speeds up. Once
+                // time is 1 or less it stops shrinking.
+                if(nivelGameplay % 10 == 0 && time > 1)
                 {
                     if(nivel == 1)
                     {

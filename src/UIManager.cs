@@ -202,9 +202,9 @@ public class UIManager : MonoBehaviour {
 
         //Hacer que el sprite disminuya en X y la máscara incremente para revelar el sprite de nuevo
         if (barraMask.rectTransform.localPosition.x - (n*pieza) < -500f)
-            barraMask.rectTransform.localPosition = new Vector3(-500f, barraMask.rectTransform.position.y, barraMask.rectTransform.position.z);
+            barraMask.rectTransform.localPosition = new Vector3(-500f, barraMask.rectTransform.localPosition.y, barraMask.rectTransform.localPosition.z);
         else
-            barraMask.rectTransform.localPosition = new Vector3(barraMask.rectTransform.localPosition.x - (n * pieza), barraMask.rectTransform.position.y, barraMask.rectTransform.position.z);
+            barraMask.rectTransform.localPosition = new Vector3(barraMask.rectTransform.localPosition.x - (n * pieza), barraMask.rectTransform.localPosition.y, barraMask.rectTransform.localPosition.z);
     }
 
     public void incrementarVida(int n)

@@ -70,6 +70,18 @@ public class GameplayTests : Game
     }
 
     [Fact]
+    public void TheSpawnIntervalShrinksEveryTenthSpawnButNotBelowOne()
+    {
+        FirstRun();
+        PlayerPrefs.SetInt("Nivel", 2);
+        Round();
+        var mm = Get<MManager>("MonsterManager");
+        mm.time = 1.1f;
+        Wait(40);
+        Assert.Equal(0.8f, mm.time, 3);
+    }
+
+    [Fact]
     public void AMonsterWalksAtThePlayerAttacksAndDiesFreeingItsPointAndItsEffect()
     {
         Round();
@@ -81,6 +93,8 @@ public class GameplayTests : Game
         Wait(5);
         Assert.False(m.GetComponent<Animator>().GetBool("Walk"));
         Assert.Contains("Melee Attack 01", m.GetComponent<Animator>().triggers);
+        Do($"move {PlayerCamera} 0 0 -4");
+        Assert.True(m.GetComponent<Animator>().GetBool("Walk"));
         Do($"call {m.name} giveDamage");
         Assert.Equal(9, Gp.vida);
         Assert.Contains("Hit", Triggers("ARCore Device/First Person Camera"));
@@ -247,8 +261,8 @@ public class GameplayTests : Game
         Tap("G01");
         Kill(MonsterAhead(6));
         GameObject next = MonsterAhead(8);
-        Do($"call {PlayerCamera} takeDamage 10");
-        Assert.Equal(-500f, Get<Image>("Canvas/PanelSuperior/BarraMask").rectTransform.localPosition.x);
+        Do("move Canvas/PanelSuperior 0 900 0", $"call {PlayerCamera} takeDamage 10");
+        Assert.Equal(new Vector3(-500, 0, 0), Get<Image>("Canvas/PanelSuperior/BarraMask").rectTransform.localPosition);
         Assert.True(next.GetComponent<Animator>().GetBool("Finish"));
         Assert.True(Get<UIManager>("UIManager").pantallaBloqueada);
         Do($"call {PlayerCamera} takeDamage 1");
