@@ -22,7 +22,7 @@ public class FXManager : MonoBehaviour
         volume = PlayerPrefs.GetInt("Volumen");
         // Placeholder enumerators, so later reassignment never leaves them null; they are never
         // started here.
-        RFadein = fadein(0f,0);
+        RFadein = fadein(0f,0,0f);
         RFadeout = fadeout(0f,0);
 
         startVolume();
@@ -57,11 +57,10 @@ public class FXManager : MonoBehaviour
 
 //ENCENDIDO DE VOLUMEN
     //Subir volumen de un audio de forma progresiva
-    IEnumerator fadein(float seconds,int element){
+    IEnumerator fadein(float seconds,int element, float target){
 
-        // Stops only on exactly 1; float steps of 0.1 from a non-tenth start may never equal 1,
-        // and Unity clamps the volume at 1.
-        while(audioSources[element].volume != 1){
+        // Steps of 0.1 until the target volume is reached; a muted target of 0 takes no step.
+        while(audioSources[element].volume < target){
 
               yield return new WaitForSeconds(seconds/10);
               audioSources[element].volume += 0.1f;
@@ -79,11 +78,9 @@ public class FXManager : MonoBehaviour
         
         audioSources[element].volume = 0;
         audioSources[element].Play();
-        // The volume is set to the full setting right after Play, so the fade starts from there
-        // rather than from 0.
-        audioSources[element].volume = volume;
 
-        RFadein = fadein(seconds,element);
+        // The fade starts from 0 and rises to the volume setting.
+        RFadein = fadein(seconds,element, volume);
         StartCoroutine(RFadein);
 
     }
@@ -97,9 +94,8 @@ public class FXManager : MonoBehaviour
         
         audioSources[element].volume = 0;
         audioSources[element].Play();
-        audioSources[element].volume = volume * this.volume;
 
-        RFadein = fadein(seconds,element);
+        RFadein = fadein(seconds,element, volume * this.volume);
         StartCoroutine(RFadein);
 
     }
@@ -130,9 +126,9 @@ public class FXManager : MonoBehaviour
     //Detiene audio progresivamente disminuyendo su nivel de volumen
     public void stopClip(int element, float seconds){
 
-        // When muted there is nothing to fade, so the clip keeps playing silently and is not
-        // stopped.
+        // When muted there is nothing to fade, so the clip is stopped at once.
         if(volume == 0){
+            audioSources[element].Stop();
             return;
         }
         

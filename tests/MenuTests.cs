@@ -143,18 +143,29 @@ public class MenuTests : Game
     }
 
     [Fact]
-    public void FadeOutStopsTheClipButNotWhenMuted()
+    public void FadesRiseFromSilenceToTheVolumeAskedAndStopTheClipEvenWhenMuted()
     {
         FirstRun();
         var fx = Get<FXManager>("FXManager");
+        AudioSource song = fx.audioSources[0];
+        fx.playClip(0, 1);
+        Assert.Equal(0f, song.volume);
+        Wait(0.55);
+        Assert.InRange(song.volume, 0.4f, 0.6f);
+        Wait(0.6);
+        Assert.Equal(1f, song.volume);
+        fx.playClip(0, 1, 0.5f);
+        Wait(1.2);
+        Assert.Equal(0.5f, song.volume, 3);
         fx.stopClip(0, 1);
         Wait(1.2);
-        Assert.False(fx.audioSources[0].isPlaying);
-        fx.playClip(0);
+        Assert.False(song.isPlaying);
         fx.changeVolume();
-        fx.stopClip(0, 1);
+        fx.playClip(0, 1);
         Wait(1.2);
-        Assert.True(fx.audioSources[0].isPlaying);
+        Assert.Equal(0f, song.volume);
+        fx.stopClip(0, 1);
+        Assert.False(song.isPlaying);
     }
 
     [Fact]
