@@ -287,7 +287,7 @@ public class InfoManager3: MonoBehaviour {
                     B01.SetActive(true);
 
                     GameObject.Find(parent + "B01/IP/N").GetComponent<Text>().text = datosActuales[1]["nivel"];
-                    GameObject.Find(parent + "B01/U").GetComponent<Text>().text = datosActuales[1]["dano"] + " p";
+                    GameObject.Find(parent + "B01/U").GetComponent<Text>().text = datosActuales[1]["duracion"] + "s";
                     GameObject.Find(parent + "B01/P").GetComponent<Text>().text = datosActuales[1]["costoMejora"];
 
                     // Level 10 is the upgrade cap. The price text becomes a dash, and
@@ -882,6 +882,8 @@ public class InfoManager3: MonoBehaviour {
 
                     fxmanager.playClip(1);
 
+                    pantallaBloqueada = true;
+
                     Dictionary<string, GameObject> disccionarioItems1 = new Dictionary<string, GameObject>();
                     RectTransform[] itemsButton1 = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B01").gameObject.GetComponentsInChildren<RectTransform>();
 
@@ -921,7 +923,7 @@ public class InfoManager3: MonoBehaviour {
                         // adds 120, and danoOriginal 15 adds 8.
                         datosActuales[nPosicion + 1]["costoMejora"] = datosActuales[nPosicion + 1]["costoMejora"] + Mathf.CeilToInt(datosActuales[nPosicion + 1]["costo"] * 3);
                         datosActuales[nPosicion + 1]["nivel"] = datosActuales[nPosicion + 1]["nivel"] + 1;
-                        datosActuales[nPosicion + 1]["dano"] = datosActuales[nPosicion + 1]["dano"] + Mathf.CeilToInt(datosActuales[nPosicion + 1]["danoOriginal"] / 2);
+                        datosActuales[nPosicion + 1]["dano"] = datosActuales[nPosicion + 1]["dano"] + Mathf.CeilToInt(datosActuales[nPosicion + 1]["danoOriginal"] / 2f);
 
                         disccionarioItems1["P"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoMejora"];
                         disccionarioItems1["N"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivel"];
@@ -1008,7 +1010,7 @@ public class InfoManager3: MonoBehaviour {
                     disccionarioItems1["PS"].gameObject.GetComponent<ParticleSystem>().Play();
 
                     disccionarioItems1["N"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivelCargador"];
-                    disccionarioItems1["U"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["cargador"] + " p";
+                    disccionarioItems1["U"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["cargador"] + "u";
                     disccionarioItems1["P"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoCargador"];
 
                     if (datosActuales[nPosicion + 1]["nivelCargador"] == 10) {

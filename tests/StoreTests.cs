@@ -97,13 +97,14 @@ public class StoreTests : Game
         Assert.Contains(trace, l => l.EndsWith("Dinero/Texto \"1990\""));
         Assert.Equal("1850", Text(Coins));
         Assert.Equal(50, PlayerPrefs.GetInt("PuntosNivel"));
+        Do("call InfoManager3 buttonPressedScene2 1");
         Press(1);
         Press(2);
         var w = Data["Armas"][3];
         Assert.Equal((4, 1, 650), ((int)w["dano"], (int)w["nivelDano"], (int)w["costoDano"]));
         Assert.Equal((12, 1, 650), ((int)w["cargador"], (int)w["nivelCargador"], (int)w["costoCargador"]));
         Assert.Equal(850, PlayerPrefs.GetInt("Xp"));
-        Assert.Equal("12 p", Text(Buttons + "3/B02/U"));
+        Assert.Equal("12u", Text(Buttons + "3/B02/U"));
         Assert.Equal(150, PlayerPrefs.GetInt("PuntosNivel"));
     }
 
