@@ -110,8 +110,9 @@ public class BotonIzquierda : EventTrigger
     public override void OnPointerUp (PointerEventData data) 
     {
 
+        // A release while the screen is locked ends the press without the tap action.
         if(manager.pantallaBloqueada){
-            return;
+            touched = false;
         }
 
         // Skips the tap throw when loaded already consumed this press.

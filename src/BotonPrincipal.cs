@@ -111,8 +111,9 @@ public class BotonPrincipal : EventTrigger
     public override void OnPointerUp (PointerEventData data) 
     {
 
+        // A release while the screen is locked ends the press without the tap action.
         if(manager.pantallaBloqueada){
-            return;
+            touched = false;
         }
 
         // Skips the tap shot when loaded already consumed this press.

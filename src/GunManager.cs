@@ -379,6 +379,7 @@ public class GunManager : MonoBehaviour
         }
         isHechizoRunning = true;
         hechizoRunned = hechizoActual.hechizo;
+        StopCoroutine(finalizador);
         finalizador = finalizarHechizo(hechizoActual.duracion);
 
         StartCoroutine(finalizador);
@@ -386,8 +387,8 @@ public class GunManager : MonoBehaviour
 
     public void hechizar()
     {
-        // In infinite mode a new spell can start while one runs; the previous end coroutine is not
-        // stopped, so the earlier timer can end the effect early.
+        // In infinite mode a new spell can start while one runs; iniciarHechizo stops the previous
+        // end coroutine, so the new spell gets its whole duration.
         if ((hechizoActual.municion <= 0 || isHechizoRunning) && !hechizosInfinitos)
         {
             return;
