@@ -111,7 +111,7 @@ public class FXManager : MonoBehaviour
     //Bajar volumen del audio de forma progresiva
     IEnumerator fadeout(float seconds,int element){
 
-        // Same exact-compare rule as fadein, with 0 as the target.
+        // Steps of 0.1 until the volume is exactly 0.
         while(audioSources[element].volume != 0){
 
               yield return new WaitForSeconds(seconds/10);

@@ -54,7 +54,7 @@ public class InfoManager : MonoBehaviour
         nodo["Lanzables"][num]["costo"] = costo;
         nodo["Lanzables"][num]["dano"] = dano;
         nodo["Lanzables"][num]["nivel"] = 0;
-        // Worked number: the grenade, priced 25, starts with an upgrade cost of 75.
+        // The grenade, priced 25, starts with an upgrade cost of 75.
         nodo["Lanzables"][num]["costoMejora"] = costo * 3;
         nodo["Lanzables"][num]["danoOriginal"] = dano;
         nodo["Lanzables"][num]["cantidad"] = 0;

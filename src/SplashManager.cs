@@ -46,7 +46,7 @@ public class SplashManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Worked number: total time is 2 + 0.6 + splash01Time + 0.6 + splashTimes + 0.6 + splash02Time
+    /// The total time is 2 + 0.6 + splash01Time + 0.6 + splashTimes + 0.6 + splash02Time
     /// + 0.6 seconds. Each 0.6 s wait covers a screen fade, and the swap between splashes happens
     /// while the screen is covered.
     /// </summary>
