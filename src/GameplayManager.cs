@@ -104,14 +104,11 @@ public class GameplayManager : MonoBehaviour
     {
         spawnPointSpace[n] = false;
 
-        Vector3 targetDir;
-        float dir;
-
-        targetDir = monster.position - player.transform.position;
+        Vector3 targetDir = monster.position - player.transform.position;
         // Sign of the cross product along the player's up axis tells which side the enemy appeared
         // on; zero, straight ahead or behind, fires no alert.
         Vector3 perp = Vector3.Cross(player.transform.forward, targetDir);
-        dir = Vector3.Dot(perp, player.transform.up);
+        float dir = Vector3.Dot(perp, player.transform.up);
         if (dir > 0)
         {
             alert.SetTrigger("AlertB");

@@ -463,8 +463,7 @@ public class GunManager : MonoBehaviour
     /// </summary>
     public void guardarDatos()
     {
-        var json = File.ReadAllText(Application.persistentDataPath + "/data.json");
-        JSONNode datos = JSON.Parse(json.ToString());
+        JSONNode datos = JSON.Parse(File.ReadAllText(Application.persistentDataPath + "/data.json"));
         print(datos["Lanzables"][lanzable1.lanzable]["cantidad"]);
         datos["Lanzables"][lanzable1.lanzable]["cantidad"] = lanzable1.municion;
         datos["Lanzables"][lanzable2.lanzable]["cantidad"] = lanzable2.municion;

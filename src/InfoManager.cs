@@ -115,8 +115,7 @@ public class InfoManager : MonoBehaviour
 
         // The JSON template comes from the text asset c and is filled in before being written to
         // persistent storage.
-        string data = c.text;
-        var datos = JSON.Parse(data);
+        var datos = JSON.Parse(c.text);
         crearArma(datos, 1, "Arma base", 1, -1, 100, 150, true, 0);
         crearArma(datos, 2, "Bate", 1, -1, 100, 150, true, 0);
         crearArma(datos, 3, "Fuerte I", 2, 10, 150, 500, false, 2);

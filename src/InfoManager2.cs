@@ -53,7 +53,7 @@ public class InfoManager2 : MonoBehaviour
 
         // Requires data.json to exist already; InfoManager writes it on first run before this can
         // be reached.
-        datos = JSON.Parse(File.ReadAllText(Application.persistentDataPath + "/data.json").ToString());
+        datos = JSON.Parse(File.ReadAllText(Application.persistentDataPath + "/data.json"));
 
         if (Application.systemLanguage == SystemLanguage.Spanish)
         {

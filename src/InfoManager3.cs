@@ -90,7 +90,7 @@ public class InfoManager3: MonoBehaviour {
 
         // Throws if data.json does not exist in persistentDataPath, so the file must be created
         // before this scene loads.
-        datos = JSON.Parse(System.IO.File.ReadAllText(Application.persistentDataPath + "/data.json").ToString());
+        datos = JSON.Parse(File.ReadAllText(Application.persistentDataPath + "/data.json"));
 
         // The coin balance is stored under the "Xp" key. Level progress uses "Nivel" and
         // "PuntosNivel" instead.
@@ -774,7 +774,6 @@ public class InfoManager3: MonoBehaviour {
             // plays. cambiarInformacion turns them back on.
             GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/BP").gameObject.GetComponent<Image>().raycastTarget = false;
 
-            JSONNode d = datos;
             string key = string.Empty;
 
             if (tipoSeleccionado == 1) {
@@ -783,26 +782,23 @@ public class InfoManager3: MonoBehaviour {
                 key = "Lanzables";
             } else if (tipoSeleccionado == 3) {
                 key = "Armas";
-            } else {
-
             }
 
             // The purchase is marked in the shared tree, and the whole tree is written to
             // data.json below.
-            d[key][nPosicion + 1]["comprado"] = true;
-            datosActuales = d[key];
+            datos[key][nPosicion + 1]["comprado"] = true;
+            datosActuales = datos[key];
 
             itemActualBloqueado.gameObject.GetComponent<Animator>().SetBool("Faded", false);
             itemActual.gameObject.SetActive(true);
 
             itemActual.gameObject.GetComponent<Animator>().SetBool("Faded", true);
 
-            File.WriteAllText(Application.persistentDataPath + "/data.json", d.ToString());
+            File.WriteAllText(Application.persistentDataPath + "/data.json", datos.ToString());
 
             pantallaBloqueada = true;
 
-            IEnumerator s = moneyAnim(datosActuales[nPosicion + 1]["costo"]);
-            StartCoroutine(s);
+            StartCoroutine(moneyAnim(datosActuales[nPosicion + 1]["costo"]));
 
             Invoke("setBActive", 0.5f);
 
@@ -841,8 +837,7 @@ public class InfoManager3: MonoBehaviour {
                 GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/C/Texto").gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["cantidad"];
                 pantallaBloqueada = true;
 
-                IEnumerator s = moneyAnim(datosActuales[nPosicion + 1]["costo"]);
-                StartCoroutine(s);
+                StartCoroutine(moneyAnim(datosActuales[nPosicion + 1]["costo"]));
 
                 File.WriteAllText(Application.persistentDataPath + "/data.json", datos.ToString());
             } else {
@@ -953,8 +948,7 @@ public class InfoManager3: MonoBehaviour {
 
                     // The cost is read before the price fields are raised, so the coins charged
                     // match the price the player saw.
-                    IEnumerator s = moneyAnim(costo);
-                    StartCoroutine(s);
+                    StartCoroutine(moneyAnim(costo));
 
                     File.WriteAllText(Application.persistentDataPath + "/data.json", datos.ToString());
 
@@ -990,8 +984,7 @@ public class InfoManager3: MonoBehaviour {
 
                     // The coroutine receives the current magazine price before it is raised two
                     // lines below.
-                    IEnumerator s = moneyAnim(datosActuales[nPosicion + 1]["costoCargador"]);
-                    StartCoroutine(s);
+                    StartCoroutine(moneyAnim(datosActuales[nPosicion + 1]["costoCargador"]));
 
                     datosActuales[nPosicion+1]["costoCargador"] = datosActuales[nPosicion + 1]["costoCargador"] + Mathf.CeilToInt(datosActuales[nPosicion + 1]["costo"]);
                     // Each magazine upgrade adds 2 units and raises the price by the base cost.
@@ -1056,8 +1049,7 @@ public class InfoManager3: MonoBehaviour {
         GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelLista/Lista01/PS").gameObject.GetComponent<ParticleSystem>().Play();
 
         // The price is passed before costoVida is raised, so the current price is the one charged.
-        IEnumerator s = moneyAnim(PlayerPrefs.GetInt("costoVida"));
-        StartCoroutine(s);
+        StartCoroutine(moneyAnim(PlayerPrefs.GetInt("costoVida")));
 
         PlayerPrefs.SetInt("costoVida", PlayerPrefs.GetInt("costoVida") + PlayerPrefs.GetInt("costoVidaOriginal"));
         PlayerPrefs.SetInt("Vidas", PlayerPrefs.GetInt("Vidas") + 5);

@@ -96,7 +96,7 @@ public class UIManager : MonoBehaviour {
 
         // Reads data.json from persistent storage on every start. A missing file throws here,
         // before the tutorial and floor routine run.
-        datos = JSON.Parse(File.ReadAllText(Application.persistentDataPath + "/data.json").ToString());
+        datos = JSON.Parse(File.ReadAllText(Application.persistentDataPath + "/data.json"));
         iniciarDatosArmas();
 
         // The enumerator is kept in a field so iniciar can stop this exact coroutine.
@@ -237,8 +237,7 @@ public class UIManager : MonoBehaviour {
         GameObject.FindGameObjectWithTag("Suelo").GetComponent<Transform>().position = new Vector3(player.transform.position.x, player.transform.position.y - 2.3f, player.transform.position.z);
 
         //Destruir el botón de play
-        GameObject Play = GameObject.FindGameObjectWithTag("Play");
-        Destroy(Play);
+        Destroy(GameObject.FindGameObjectWithTag("Play"));
 
         GameObject.FindGameObjectWithTag("MManager").GetComponent<MManager>().iniciar();
 

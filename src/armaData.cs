@@ -35,7 +35,7 @@ public class armaData
         tipo = l;
         codigo = n;
         // Reads the file in the persistent data path on every construction.
-        nodo = SimpleJSON.JSON.Parse(File.ReadAllText(Application.persistentDataPath + "/data.json").ToString());
+        nodo = SimpleJSON.JSON.Parse(File.ReadAllText(Application.persistentDataPath + "/data.json"));
 
         // A cargador of -1 marks unlimited ammunition.
         cargador = nodo[l + "s"][n]["cargador"];
