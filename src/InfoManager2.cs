@@ -138,24 +138,24 @@ public class InfoManager2 : MonoBehaviour
 
         for (int i = 0; i < iArmas.Length; i++)
         {
-            GameObject.Find(canvas1 + "A" + (i + 1) + "/T01").gameObject.GetComponent<Text>().text = datos["Armas"][i + 1]["dano"];
-            GameObject.Find(canvas1 + "A" + (i + 1) + "/T02").gameObject.GetComponent<Text>().text = datos["Armas"][i + 1]["cargador"];
+            GameObject.Find(canvas1 + "A" + (i + 1) + "/T01").GetComponent<Text>().text = datos["Armas"][i + 1]["dano"];
+            GameObject.Find(canvas1 + "A" + (i + 1) + "/T02").GetComponent<Text>().text = datos["Armas"][i + 1]["cargador"];
             // A magazine of -1 means no magazine and is shown as "---".
             if (datos["Armas"][i + 1]["cargador"] == -1)
             {
-                GameObject.Find(canvas1 + "A" + (i + 1) + "/T02").gameObject.GetComponent<Text>().text = "---";
+                GameObject.Find(canvas1 + "A" + (i + 1) + "/T02").GetComponent<Text>().text = "---";
             }
         }
 
         for (int i = 0; i < iLanzables.Length; i++)
         {
-            GameObject.Find(canvas2 + "A" + (i + 1) + "/T01").gameObject.GetComponent<Text>().text = datos["Lanzables"][i + 1]["dano"];
-            GameObject.Find(canvas2 + "A" + (i + 1) + "/T02").gameObject.GetComponent<Text>().text = datos["Lanzables"][i + 1]["cantidad"];
+            GameObject.Find(canvas2 + "A" + (i + 1) + "/T01").GetComponent<Text>().text = datos["Lanzables"][i + 1]["dano"];
+            GameObject.Find(canvas2 + "A" + (i + 1) + "/T02").GetComponent<Text>().text = datos["Lanzables"][i + 1]["cantidad"];
         }
 
         for (int i = 0; i < iHechizos.Length; i++)
         {
-            GameObject.Find(canvas3 + "A" + (i + 1) + "/T01").gameObject.GetComponent<Text>().text = datos["Hechizos"][i + 1]["duracion"];
+            GameObject.Find(canvas3 + "A" + (i + 1) + "/T01").GetComponent<Text>().text = datos["Hechizos"][i + 1]["duracion"];
         }
     }
 

@@ -96,15 +96,15 @@ public class InfoManager3: MonoBehaviour {
         // "PuntosNivel" instead.
         dinero = PlayerPrefs.GetInt("Xp");
 
-        GameObject.Find("/Canvas/PanelSuperior/Experiencia/Circulo/Texto").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("Nivel").ToString();
-        GameObject.Find("/Canvas/PanelInferior/Dinero/Texto").gameObject.GetComponent<Text>().text = dinero.ToString();
+        GameObject.Find("/Canvas/PanelSuperior/Experiencia/Circulo/Texto").GetComponent<Text>().text = PlayerPrefs.GetInt("Nivel").ToString();
+        GameObject.Find("/Canvas/PanelInferior/Dinero/Texto").GetComponent<Text>().text = dinero.ToString();
 
         // Only one title object stays active: TEs for Spanish systems and TEn for every other
         // language.
         if (Application.systemLanguage == SystemLanguage.Spanish) {
-            GameObject.Find("/Canvas/PanelSuperior/Titulo/TEn").gameObject.SetActive(false);
+            GameObject.Find("/Canvas/PanelSuperior/Titulo/TEn").SetActive(false);
         } else {
-            GameObject.Find("/Canvas/PanelSuperior/Titulo/TEs").gameObject.SetActive(false);
+            GameObject.Find("/Canvas/PanelSuperior/Titulo/TEs").SetActive(false);
         }
 
         alterarBarraNivel();
@@ -136,7 +136,7 @@ public class InfoManager3: MonoBehaviour {
 
         barraLuzTr.anchoredPosition = new Vector2(width, barraLuzTr.anchoredPosition.y);
 
-        GameObject.Find("/Canvas/PanelSuperior/Experiencia/Circulo/Texto").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("Nivel").ToString();
+        GameObject.Find("/Canvas/PanelSuperior/Experiencia/Circulo/Texto").GetComponent<Text>().text = PlayerPrefs.GetInt("Nivel").ToString();
 
     }
 
@@ -170,9 +170,9 @@ public class InfoManager3: MonoBehaviour {
             scene1.SetActive(false);
             scene3.SetActive(true);
 
-            GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/P").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("costoVida").ToString();
-            GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/U").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("Vidas").ToString() + " u";
-            GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/C/Texto").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("nivelVida").ToString();
+            GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/P").GetComponent<Text>().text = PlayerPrefs.GetInt("costoVida").ToString();
+            GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/U").GetComponent<Text>().text = PlayerPrefs.GetInt("Vidas").ToString() + " u";
+            GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/C/Texto").GetComponent<Text>().text = PlayerPrefs.GetInt("nivelVida").ToString();
         } else if (nuevaPantalla.Equals("PantallaPrincipal")) {
             fxmanager.stopClipAndSave(0, "mainsong");
 
@@ -255,7 +255,7 @@ public class InfoManager3: MonoBehaviour {
 
             string parent = "/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/";
 
-            B01 = GameObject.Find(parent + "B01").gameObject;
+            B01 = GameObject.Find(parent + "B01");
 
             // The first item of each category is read from datosActuales[1], matching nPosicion =
             // 0.
@@ -263,10 +263,10 @@ public class InfoManager3: MonoBehaviour {
 
                 datosActuales = datos["Hechizos"];
 
-                bPurchase = GameObject.Find(parent + "BP").gameObject;
+                bPurchase = GameObject.Find(parent + "BP");
 
-                tLock = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons01/Lock").gameObject;
-                candado = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelLista/Candado").gameObject;
+                tLock = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons01/Lock");
+                candado = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelLista/Candado");
 
                 tLock.SetActive(false);
 
@@ -300,7 +300,7 @@ public class InfoManager3: MonoBehaviour {
 
                 datosActuales = datos["Lanzables"];
 
-                B02 = GameObject.Find(parent + "B02").gameObject;
+                B02 = GameObject.Find(parent + "B02");
 
                 GameObject.Find(parent + "B01/IP/N").GetComponent<Text>().text = datosActuales[1]["nivel"];
                 GameObject.Find(parent + "B01/U").GetComponent<Text>().text = datosActuales[1]["dano"] + " p";
@@ -316,19 +316,19 @@ public class InfoManager3: MonoBehaviour {
 
                 datosActuales = datos["Armas"];
 
-                bPurchase = GameObject.Find(parent + "BP").gameObject;
+                bPurchase = GameObject.Find(parent + "BP");
 
                 bPurchase.SetActive(false);
                 B01.SetActive(true);
 
-                tLock = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons03/Lock").gameObject;
-                candado = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelLista/Candado").gameObject;
+                tLock = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons03/Lock");
+                candado = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelLista/Candado");
 
 
                 tLock.SetActive(false);
                 candado.SetActive(false);
 
-                B02 = GameObject.Find(parent + "B02").gameObject;
+                B02 = GameObject.Find(parent + "B02");
 
                 B02.SetActive(true);
 
@@ -452,7 +452,7 @@ public class InfoManager3: MonoBehaviour {
 
                     // The buy button may have been disabled for raycasts by a previous purchase,
                     // so it is re-enabled for each item shown.
-                    GameObject.Find(parent + "BP").gameObject.GetComponent<Image>().raycastTarget = true;
+                    GameObject.Find(parent + "BP").GetComponent<Image>().raycastTarget = true;
                     GameObject.Find(parent + "BP/Text").GetComponent<Text>().text = datosActuales[nPosicion + 1]["costo"];
                 }
 
@@ -503,7 +503,7 @@ public class InfoManager3: MonoBehaviour {
 
                     bPurchase.SetActive(true);
 
-                    GameObject.Find(parent + "BP").gameObject.GetComponent<Image>().raycastTarget = true;
+                    GameObject.Find(parent + "BP").GetComponent<Image>().raycastTarget = true;
                     GameObject.Find(parent + "BP/Text").GetComponent<Text>().text = datosActuales[nPosicion + 1]["costo"];
                 }
             } else {
@@ -732,7 +732,7 @@ public class InfoManager3: MonoBehaviour {
 
         int original = dinero;
 
-        Text tDinero = GameObject.Find("/Canvas/PanelInferior/Dinero/Texto").gameObject.GetComponent<Text>();
+        Text tDinero = GameObject.Find("/Canvas/PanelInferior/Dinero/Texto").GetComponent<Text>();
         while (original > cantidad) {
             yield return new WaitForSeconds(0.02f);
 
@@ -768,11 +768,11 @@ public class InfoManager3: MonoBehaviour {
 
             fxmanager.playClip(2);
 
-            GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/BP/PS").gameObject.GetComponent<ParticleSystem>().Play();
-            GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/BP").gameObject.GetComponent<Animator>().SetTrigger("Bought");
+            GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/BP/PS").GetComponent<ParticleSystem>().Play();
+            GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/BP").GetComponent<Animator>().SetTrigger("Bought");
             // Turning off raycasts on the buy button blocks a second tap while its animation
             // plays. cambiarInformacion turns them back on.
-            GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/BP").gameObject.GetComponent<Image>().raycastTarget = false;
+            GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/BP").GetComponent<Image>().raycastTarget = false;
 
             string key = string.Empty;
 
@@ -831,10 +831,10 @@ public class InfoManager3: MonoBehaviour {
 
                 fxmanager.playClip(2);
 
-                GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B02/PS").gameObject.GetComponent<ParticleSystem>().Play();
+                GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B02/PS").GetComponent<ParticleSystem>().Play();
                 datosActuales[nPosicion + 1]["cantidad"] = datosActuales[nPosicion + 1]["cantidad"] + 1;
 
-                GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/C/Texto").gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["cantidad"];
+                GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/C/Texto").GetComponent<Text>().text = datosActuales[nPosicion + 1]["cantidad"];
                 pantallaBloqueada = true;
 
                 StartCoroutine(moneyAnim(datosActuales[nPosicion + 1]["costo"]));
@@ -880,14 +880,14 @@ public class InfoManager3: MonoBehaviour {
                     pantallaBloqueada = true;
 
                     Dictionary<string, GameObject> disccionarioItems1 = new Dictionary<string, GameObject>();
-                    RectTransform[] itemsButton1 = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B01").gameObject.GetComponentsInChildren<RectTransform>();
+                    RectTransform[] itemsButton1 = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B01").GetComponentsInChildren<RectTransform>();
 
                     for (int i = 0; i < itemsButton1.Length; i++) {
                         disccionarioItems1.Add(itemsButton1[i].name, itemsButton1[i].gameObject);
                     }
 
-                    disccionarioItems1["B01"].gameObject.GetComponent<Animator>().SetTrigger("Pressed");
-                    disccionarioItems1["PS"].gameObject.GetComponent<ParticleSystem>().Play();
+                    disccionarioItems1["B01"].GetComponent<Animator>().SetTrigger("Pressed");
+                    disccionarioItems1["PS"].GetComponent<ParticleSystem>().Play();
 
                     int costo = 0;
 
@@ -902,12 +902,12 @@ public class InfoManager3: MonoBehaviour {
                         datosActuales[nPosicion + 1]["duracion"] = datosActuales[nPosicion + 1]["duracion"] + 0.5;
                         datosActuales[nPosicion + 1]["nivel"] = datosActuales[nPosicion + 1]["nivel"] + 1;
 
-                        disccionarioItems1["N"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivel"];
-                        disccionarioItems1["U"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["duracion"] + " s";
-                        disccionarioItems1["P"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoMejora"];
+                        disccionarioItems1["N"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivel"];
+                        disccionarioItems1["U"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["duracion"] + " s";
+                        disccionarioItems1["P"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoMejora"];
 
                         if (datosActuales[nPosicion + 1]["nivel"] == 10) {
-                            disccionarioItems1["P"].gameObject.GetComponent<Text>().text = "- ";
+                            disccionarioItems1["P"].GetComponent<Text>().text = "- ";
                         }
                     } else if (tipoSeleccionado == 2) {
 
@@ -920,12 +920,12 @@ public class InfoManager3: MonoBehaviour {
                         datosActuales[nPosicion + 1]["nivel"] = datosActuales[nPosicion + 1]["nivel"] + 1;
                         datosActuales[nPosicion + 1]["dano"] = datosActuales[nPosicion + 1]["dano"] + Mathf.CeilToInt(datosActuales[nPosicion + 1]["danoOriginal"] / 2f);
 
-                        disccionarioItems1["P"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoMejora"];
-                        disccionarioItems1["N"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivel"];
-                        disccionarioItems1["U"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["dano"] + " p";
+                        disccionarioItems1["P"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoMejora"];
+                        disccionarioItems1["N"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivel"];
+                        disccionarioItems1["U"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["dano"] + " p";
 
                         if (datosActuales[nPosicion + 1]["nivel"] == 10) {
-                            disccionarioItems1["P"].gameObject.GetComponent<Text>().text = "- ";
+                            disccionarioItems1["P"].GetComponent<Text>().text = "- ";
                         }
                     } else if (tipoSeleccionado == 3) {
 
@@ -937,12 +937,12 @@ public class InfoManager3: MonoBehaviour {
                         datosActuales[nPosicion + 1]["dano"] = datosActuales[nPosicion + 1]["dano"] + Mathf.CeilToInt(datosActuales[nPosicion + 1]["danoOriginal"]);
                         datosActuales[nPosicion + 1]["nivelDano"] = datosActuales[nPosicion + 1]["nivelDano"] + 1;
 
-                        disccionarioItems1["N"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivelDano"];
-                        disccionarioItems1["U"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["dano"] + " p";
-                        disccionarioItems1["P"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoDano"];
+                        disccionarioItems1["N"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivelDano"];
+                        disccionarioItems1["U"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["dano"] + " p";
+                        disccionarioItems1["P"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoDano"];
 
                         if (datosActuales[nPosicion + 1]["nivelDano"] == 10) {
-                            disccionarioItems1["P"].gameObject.GetComponent<Text>().text = "- ";
+                            disccionarioItems1["P"].GetComponent<Text>().text = "- ";
                         }
                     }
 
@@ -979,8 +979,8 @@ public class InfoManager3: MonoBehaviour {
 
                     pantallaBloqueada = true;
 
-                    GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B02").gameObject.GetComponent<Animator>().SetTrigger("Pressed");
-                    GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B02/PS").gameObject.GetComponent<ParticleSystem>().Play();
+                    GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B02").GetComponent<Animator>().SetTrigger("Pressed");
+                    GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B02/PS").GetComponent<ParticleSystem>().Play();
 
                     // The coroutine receives the current magazine price before it is raised two
                     // lines below.
@@ -993,21 +993,21 @@ public class InfoManager3: MonoBehaviour {
                     datosActuales[nPosicion + 1]["nivelCargador"] = datosActuales[nPosicion + 1]["nivelCargador"] + 1;
 
                     Dictionary<string, GameObject> disccionarioItems1 = new Dictionary<string, GameObject>();
-                    RectTransform[] itemsButton1 = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B02").gameObject.GetComponentsInChildren<RectTransform>();
+                    RectTransform[] itemsButton1 = GameObject.Find("/Canvas/secondScene/PanelMedio/PanelButtons/Buttons0" + tipoSeleccionado + "/B02").GetComponentsInChildren<RectTransform>();
 
                     for (int i = 0; i < itemsButton1.Length; i++) {
                         disccionarioItems1.Add(itemsButton1[i].name, itemsButton1[i].gameObject);
                     }
 
-                    disccionarioItems1["B02"].gameObject.GetComponent<Animator>().SetTrigger("Pressed");
-                    disccionarioItems1["PS"].gameObject.GetComponent<ParticleSystem>().Play();
+                    disccionarioItems1["B02"].GetComponent<Animator>().SetTrigger("Pressed");
+                    disccionarioItems1["PS"].GetComponent<ParticleSystem>().Play();
 
-                    disccionarioItems1["N"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivelCargador"];
-                    disccionarioItems1["U"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["cargador"] + "u";
-                    disccionarioItems1["P"].gameObject.GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoCargador"];
+                    disccionarioItems1["N"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["nivelCargador"];
+                    disccionarioItems1["U"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["cargador"] + "u";
+                    disccionarioItems1["P"].GetComponent<Text>().text = datosActuales[nPosicion + 1]["costoCargador"];
 
                     if (datosActuales[nPosicion + 1]["nivelCargador"] == 10) {
-                        disccionarioItems1["P"].gameObject.GetComponent<Text>().text = "- ";
+                        disccionarioItems1["P"].GetComponent<Text>().text = "- ";
                     }
 
                     File.WriteAllText(Application.persistentDataPath + "/data.json", datos.ToString());
@@ -1045,8 +1045,8 @@ public class InfoManager3: MonoBehaviour {
 
         pantallaBloqueada = true;
 
-        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01").gameObject.GetComponent<Animator>().SetTrigger("Pressed");
-        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelLista/Lista01/PS").gameObject.GetComponent<ParticleSystem>().Play();
+        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01").GetComponent<Animator>().SetTrigger("Pressed");
+        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelLista/Lista01/PS").GetComponent<ParticleSystem>().Play();
 
         // The price is passed before costoVida is raised, so the current price is the one charged.
         StartCoroutine(moneyAnim(PlayerPrefs.GetInt("costoVida")));
@@ -1054,8 +1054,8 @@ public class InfoManager3: MonoBehaviour {
         PlayerPrefs.SetInt("costoVida", PlayerPrefs.GetInt("costoVida") + PlayerPrefs.GetInt("costoVidaOriginal"));
         PlayerPrefs.SetInt("Vidas", PlayerPrefs.GetInt("Vidas") + 5);
 
-        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/P").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("costoVida").ToString();
-        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/U").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("Vidas").ToString() + " u";
+        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/P").GetComponent<Text>().text = PlayerPrefs.GetInt("costoVida").ToString();
+        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/U").GetComponent<Text>().text = PlayerPrefs.GetInt("Vidas").ToString() + " u";
 
         if (PlayerPrefs.GetInt("PuntosNivel") + 50 >= 1000 * (PlayerPrefs.GetInt("Nivel") + 1)) {
             PlayerPrefs.SetInt("PuntosNivel", 0);
@@ -1068,7 +1068,7 @@ public class InfoManager3: MonoBehaviour {
 
         PlayerPrefs.SetInt("nivelVida", PlayerPrefs.GetInt("nivelVida") + 1);
 
-        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/C/Texto").gameObject.GetComponent<Text>().text = PlayerPrefs.GetInt("nivelVida").ToString();
+        GameObject.Find("/Canvas/thirdScene/PanelMedio/PanelButtons/Button/B01/C/Texto").GetComponent<Text>().text = PlayerPrefs.GetInt("nivelVida").ToString();
         PlayerPrefs.Save();
     }
 }

@@ -29,7 +29,7 @@ public class Muros : MonoBehaviour
         {
             // Index 0 of GetComponentsInChildren is Muros itself, so children 1..4 are the walls
             // in the order verifyPosition expects: +z, -z, +x, -x.
-            walls[i - 1] = (GameObject.Find("Suelo/Muros").gameObject.GetComponentsInChildren<Transform>())[i];
+            walls[i - 1] = (GameObject.Find("Suelo/Muros").GetComponentsInChildren<Transform>())[i];
         }
         playerPosition = GameObject.Find("ARCore Device").GetComponent<Transform>();
         isIn = false;

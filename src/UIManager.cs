@@ -79,9 +79,9 @@ public class UIManager : MonoBehaviour {
 
         puntaje = GameObject.Find("/Canvas/PanelSuperior/Puntaje").GetComponent<Text>();
 
-        suelo = GameObject.Find("Suelo").gameObject;
+        suelo = GameObject.Find("Suelo");
         player = GameObject.Find("ARCore Device/First Person Camera");
-        hitAnimator = GameObject.Find("ARCore Device/First Person Camera").gameObject.GetComponent<Animator>();
+        hitAnimator = GameObject.Find("ARCore Device/First Person Camera").GetComponent<Animator>();
         gpmanager = GameObject.Find("GameplayManager").GetComponent<GameplayManager>();
         gunmanager = GameObject.FindGameObjectWithTag("GunManager").GetComponent<GunManager>();
         animador = GameObject.Find("Canvas").GetComponent<Animator>();
@@ -255,7 +255,7 @@ public class UIManager : MonoBehaviour {
         instrBtn.SetActive(false);
     
         //Animación del botón de Play
-        GameObject.Find("/Canvas/Play").gameObject.GetComponent<Animator>().SetTrigger("Pressed");
+        GameObject.Find("/Canvas/Play").GetComponent<Animator>().SetTrigger("Pressed");
         GameObject.Find("/Canvas/Play/PS").GetComponent<ParticleSystem>().Stop();
         fxmanager.playClip(3);
         // The 2.3 s delay lets the Play button animation finish. iniciar is called by name, so
