@@ -112,7 +112,7 @@ public class Enemigo01 : MonoBehaviour
 
     }
 
-    void tA()
+    void regainAttention()
     {
 
         takeAttention = true;
@@ -164,7 +164,7 @@ public class Enemigo01 : MonoBehaviour
 
             // Restores attention after 0.7 seconds, so the monster turns back toward the player
             // after a hit.
-            Invoke("tA", 0.7f);
+            Invoke("regainAttention", 0.7f);
 
         }
 

@@ -99,7 +99,7 @@ public class Enemigo02 : MonoBehaviour
     }
 
 
-    void tA()
+    void regainAttention()
     {
         takeAttention = true;
     }
@@ -134,7 +134,7 @@ public class Enemigo02 : MonoBehaviour
             barraVida.GetComponent<SpriteRenderer>().size = new Vector2(barraVida.GetComponent<SpriteRenderer>().size.x - (1.0f / vidaInicial * d), 0.1f);
             // Restores attention shortly after the hit, so an enemy hit from behind keeps turning
             // toward the player.
-            Invoke("tA", 0.7f);
+            Invoke("regainAttention", 0.7f);
         }
     }
 

@@ -95,7 +95,7 @@ public class Enemigo03 : MonoBehaviour
     }
 
 
-    void tA()
+    void regainAttention()
     {
         takeAttention = true;
     }
@@ -130,7 +130,7 @@ public class Enemigo03 : MonoBehaviour
             // health removes 0.25.
             barraVida.GetComponent<SpriteRenderer>().size = new Vector2(barraVida.GetComponent<SpriteRenderer>().size.x - (1.0f / vidaInicial * d), 0.1f);
             // Regains attention after the hit so it turns even when the player is behind it.
-            Invoke("tA", 0.7f);
+            Invoke("regainAttention", 0.7f);
         }
     }
 

@@ -95,7 +95,7 @@ public class Enemigo04 : MonoBehaviour
     }
 
 
-    void tA()
+    void regainAttention()
     {
         takeAttention = true;
     }
@@ -132,7 +132,7 @@ public class Enemigo04 : MonoBehaviour
             barraVida.GetComponent<SpriteRenderer>().size = new Vector2(barraVida.GetComponent<SpriteRenderer>().size.x - (1.0f / vidaInicial * d), 0.1f);
             // Brings attention back after the hit so the enemy turns toward the player even from
             // behind.
-            Invoke("tA", 0.7f);
+            Invoke("regainAttention", 0.7f);
         }
     }
 
